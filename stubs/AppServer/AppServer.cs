@@ -13,7 +13,7 @@ namespace AppServer
     /// <summary>
     /// One instance per session: it remembers the session's user and company.
     /// </summary>
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class AppServer : IKNmPoNovWCF
     {
         // Shared by all sessions, so that data outlives a reconnect.
