@@ -367,18 +367,17 @@ namespace KNmPoNovBD
             catch (System.ServiceModel.CommunicationException e)
             {
                 // Communication and timeout failures are reported through the return code and
-                // p_txtError rather than thrown. Because InicializaServer treats only a return of
-                // 1 as failure, a login that failed for these reasons returns 0 and is not raised
-                // during reconnect.
+                // p_txtError rather than thrown: they return 1, a failed login, so InicializaServer
+                // raises them during reconnect.
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {

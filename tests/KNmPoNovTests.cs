@@ -161,6 +161,17 @@ namespace KNmPoNovBD.Tests
         }
 
         [Fact]
+        public void ProgramLogin_ReturnsOneWhenTheLinkIsDown()
+        {
+            Login("ana");
+            host.Abort();
+            object salida;
+            string error;
+            Assert.Equal(1, kn.ProgramLogin(new object[] { "ana" }, out salida, out error));
+            Assert.False(string.IsNullOrEmpty(error));
+        }
+
+        [Fact]
         public void Dispose_ClosesTheChannel()
         {
             Login("ana");
