@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using KNmPoNovBD;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -63,7 +62,7 @@ namespace KNmPoNovBD.Tests
             Assert.Equal(1, kn.ProgramLogin(new object[] { "" }, out salida, out error));
             Assert.False(string.IsNullOrEmpty(error));
         }
-    
+
         [Fact]
         public void Records_ApplyUpdatesThenGetRecordsRowRequestAndProviderNames()
         {

@@ -18,7 +18,7 @@ namespace AppServer
     {
         // Shared by all sessions, so that data outlives a reconnect.
         private static readonly Dictionary<string, List<string>> Records = new Dictionary<string, List<string>>();
-        private static readonly Dictionary<string, object> Params = new Dictionary<string, object>();
+        private static readonly Dictionary<string, object> ProviderParams = new Dictionary<string, object>();
 
         private string usuario;
         private string empresa;
@@ -132,7 +132,7 @@ namespace AppServer
             lock (Records)
             {
                 object valor;
-                return Params.TryGetValue(ProviderName, out valor) ? valor : null;
+                return ProviderParams.TryGetValue(ProviderName, out valor) ? valor : null;
             }
         }
 
@@ -150,7 +150,7 @@ namespace AppServer
             Recibido("AS_Execute", ProviderName, "\"" + CommandText + "\"", Params);
             lock (Records)
             {
-                AppServer.Params[ProviderName] = Params;
+                ProviderParams[ProviderName] = Params;
             }
         }
 
