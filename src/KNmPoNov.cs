@@ -90,8 +90,9 @@ namespace KNmPoNovBD
             g_valueB = valueB;      
 
 
-            // Each call replaces the channel without closing the previous one; the new channel is
-            // what every later call and Dispose use.
+            // Each call closes the previous channel, as Dispose does, before replacing it; the new
+            // channel is what every later call and Dispose use.
+            Dispose();
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPoNovWCF>
                 (valueA,valueB).Channel;
         }
