@@ -112,7 +112,7 @@ namespace KNmPoNovBD
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException ce)
+            catch (System.ServiceModel.CommunicationException)
             {
                 // Reconnect path: builds a new channel from the stored endpoint values and logs in
                 // again with the last ProgramLogin input, then retries the call once. A second
@@ -122,7 +122,7 @@ namespace KNmPoNovBD
                 object res = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return (res == null) ? DBNull.Value : res;
             }
-            catch (TimeoutException te)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object res = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -575,7 +575,7 @@ namespace KNmPoNovBD
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException fe)
+            catch (System.ServiceModel.CommunicationException)
             {
                 // Same reconnect-and-retry-once rule as AS_ApplyUpdates; the parameters are recast
                 // from pDataIN because the try block's locals are out of scope here.
@@ -586,7 +586,7 @@ namespace KNmPoNovBD
                 pDataOUT = Data;
                 return Retorno;
             }
-            catch (TimeoutException time)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object[] Params = (object[])pDataIN;
