@@ -154,9 +154,8 @@ namespace KNmPoNovBD
 
             object[] Parametros;
             
-            // The DBNull test is redundant after the replacement above; only a real object[] is
-            // passed through unwrapped.
-            if (Params is object[] && !(Params is System.DBNull))
+            // Only a real object[] is passed through unwrapped.
+            if (Params is object[])
             {
                 Parametros = (object[])Params;
             }
@@ -181,16 +180,16 @@ namespace KNmPoNovBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object lretorno2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parametros, ref OwnerData);
+                object lretorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parametros, ref OwnerData);
                 Params = "";//Devuelve el parámetro vacio para que no produzca error en el cliente cuando no necesita parámetros.
-                return lretorno2;
+                return lretorno;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object lretorno3 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parametros, ref OwnerData);
+                object lretorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parametros, ref OwnerData);
                 Params = "";//Devuelve el parámetro vacio para que no produzca error en el cliente cuando no necesita parámetros.
-                return lretorno3;
+                return lretorno;
             }
             catch (Exception eg)
             {
@@ -513,8 +512,7 @@ namespace KNmPoNovBD
             try
             {
                 object[] Params = (object[])pDataIN;
-                Int32 Retorno = com.GenerarRMT(Params);
-                return Retorno;
+                return com.GenerarRMT(Params);
             }
             catch (System.ServiceModel.FaultException e)
             {
