@@ -52,8 +52,8 @@ namespace KNmPoNovBD
         private object g_data_out;
         private string g_Txterror;
 
-        private string g_valueA;
-        private string g_valueB;  
+        private string g_address;
+        private string g_serviceName;  
 
 
         public KNmPoNov()
@@ -63,13 +63,13 @@ namespace KNmPoNovBD
 
         /// <summary>
         /// Re-creates the channel and replays the last login. It needs a prior Set_Appserver and
-        /// ProgramLogin on this instance, because it reuses g_valueA, g_valueB and g_data_in; with
-        /// none stored it passes nulls through. A login result of 1 becomes a COMException that
-        /// carries the service's error text.
+        /// ProgramLogin on this instance, because it reuses g_address, g_serviceName and g_data_in;
+        /// with none stored it passes nulls through. A login result of 1 becomes a COMException
+        /// that carries the service's error text.
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_address, g_serviceName);
 
             // ProgramLogin also overwrites g_data_in with the same value, so the stored login
             // input stays unchanged across reconnects.
@@ -86,8 +86,8 @@ namespace KNmPoNovBD
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;      
+            g_address = valueA;
+            g_serviceName = valueB;      
 
 
             // Each call closes the previous channel, as Dispose does, before replacing it; the new

@@ -9,14 +9,14 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// Opens a channel to net.tcp://valueA/valueB.
+        /// Opens a channel to net.tcp://address/serviceName.
         /// </summary>
-        /// <param name="valueA">The server's address as host:port.</param>
-        /// <param name="valueB">The service's name.</param>
-        public ServiceWrapper(string valueA, string valueB)
+        /// <param name="address">The server's address as host:port.</param>
+        /// <param name="serviceName">The service's name.</param>
+        public ServiceWrapper(string address, string serviceName)
         {
             Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + "/" + valueB)).CreateChannel();
+                new EndpointAddress("net.tcp://" + address + "/" + serviceName)).CreateChannel();
         }
 
         /// <summary>
